@@ -101,6 +101,8 @@ public static class Scenes
         car.RightButton = Add<RCC_UIController>("Right");
         car.gasButton = Add<RCC_UIController>("Gas");
         car.skidmarks = Add<RCC_Skidmarks>("Skidmarks");
+        car.nos.transform.position = new Vector3(1700, 200, 0);
+        car.brakeButton.transform.position = new Vector3(1400, 200, 0);
 
         canvas.nosIcon = Obj("NosIcon", null, false, false);
         canvas.brakeIcon = Obj("BrakeIcon", null, false, false);
