@@ -27,6 +27,7 @@ public abstract class GameTest : IDisposable
         Global.isFullLoaded = false;
         Global.stateBannerAds = 0;
         Ad.noFill = false;
+        Social.Active = null;
         Console.SetOut(output);
     }
 
