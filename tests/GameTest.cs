@@ -60,6 +60,15 @@ public abstract class GameTest : IDisposable
         Do("wait 3.1");
     }
 
+    /// <summary>The scene open 0.6 s after these commands, run in a fresh load of the given scene.</summary>
+    protected static string SceneAfter(string scene, params string[] commands)
+    {
+        Load(scene);
+        Do(commands);
+        Do("wait 0.6");
+        return Scene;
+    }
+
     protected static string Scene => SceneManager.GetActiveScene().name;
     protected static GameObject Find(string name) => GameObject.Find(name);
     protected static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();

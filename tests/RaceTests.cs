@@ -200,11 +200,7 @@ public class RaceTests : GameTest
         Assert.Equal(("MUSIC: ON", "SOUND: ON", true), (Canvas.txtMusic.text, Canvas.txtSound.text, Find<AudioListener>("Listener").enabled));
 
         foreach (var (option, scene) in new[] { (1, "Garage"), (5, "Menu") })
-        {
-            Load("Main 0");
-            Do("call Script clickPause", "call Script clickPauseOption " + option, "wait 0.6");
-            Assert.Equal((scene, 1f), (Scene, Time.timeScale));
-        }
+            Assert.Equal((scene, 1f), (SceneAfter("Main 0", "call Script clickPause", "call Script clickPauseOption " + option), Time.timeScale));
     }
 
     [Fact]

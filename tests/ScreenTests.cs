@@ -45,11 +45,7 @@ public class ScreenTests : GameTest
         Do("wait 0.1");
         Assert.Equal(("Garage", 3), (Scene, Global.sMap));
         foreach (var (option, scene) in new[] { (2, "Menu"), (5, "Garage"), (6, "Store") })
-        {
-            Load("Home");
-            Do("call Home clickOption " + option, "wait 0.6");
-            Assert.Equal(scene, Scene);
-        }
+            Assert.Equal(scene, SceneAfter("Home", "call Home clickOption " + option));
         Load("Home");
         Do("key Escape");
         Assert.True(Host.quit);
@@ -98,11 +94,7 @@ public class ScreenTests : GameTest
         Do("click 1", "wait 0.6");
         Assert.Equal(("Garage", 2), (Scene, Global.sMap));
         foreach (var (command, scene) in new[] { ("key Escape", "Home"), ("call Menu clickBack", "Home"), ("call Menu clickCoins", "Store") })
-        {
-            Load("Menu");
-            Do(command, "wait 0.6");
-            Assert.Equal(scene, Scene);
-        }
+            Assert.Equal(scene, SceneAfter("Menu", command));
     }
 
     [Fact]
@@ -122,11 +114,7 @@ public class ScreenTests : GameTest
         Do("call Garage clickOption 1");
         Assert.Equal(("500", 93, "93 km/h"), (Text("txtCoins"), Pref("KEY_CAR1"), Text("txtSpeed")));
         foreach (var (command, scene) in new[] { ("call Garage clickOption 3", "Load"), ("call Garage clickOption 0", "Menu"), ("key Escape", "Menu"), ("call Garage clickOption 2", "Store") })
-        {
-            Load("Garage");
-            Do(command, "wait 0.6");
-            Assert.Equal(scene, Scene);
-        }
+            Assert.Equal(scene, SceneAfter("Garage", command));
     }
 
     [Fact]
