@@ -153,6 +153,17 @@ public class Ads : MonoBehaviour {
         Global.interstitial.Show();
     }
 	
+    // The banner and interstitial are static and outlive this object, so its handlers leave with it.
+    void OnDestroy(){
+        if (Global.bannerView != null){
+            Global.bannerView.OnAdLoaded -= this.HandleBannerLoaded;
+            Global.bannerView.OnAdFailedToLoad -= this.HandleBannerFailedLoaded;
+        }
+        if (Global.interstitial != null){
+            Global.interstitial.OnAdLoaded -= this.HandleAdLoaded;
+        }
+    }
+	
     private void HandleBannerFailedLoaded(object sender, EventArgs args)
     {
         // Only before any banner has loaded; the banner is dropped so the next showAdmob builds a

@@ -450,7 +450,7 @@ namespace UnityEngine
             EndFrame();
         }
 
-        /// <summary>Removes what was destroyed, then loads the scene asked for.</summary>
+        /// <summary>Removes what was destroyed, then unloads the scene (OnDestroy) and loads the one asked for.</summary>
         public static void EndFrame()
         {
             foreach (var o in doomed.ToList())
@@ -465,6 +465,7 @@ namespace UnityEngine
             doomed.Clear();
             if (pending < 0) return;
             var (name, build) = scenes[pending];
+            foreach (var s in Scripts(Objects())) Call(s, "OnDestroy");
             scene = new Scene(name, pending);
             pending = -1;
             timers.RemoveAll(t => t.owner != null);

@@ -22,6 +22,7 @@ public class AdsTests : GameTest
         Load("Main 0");
         Do("wait 0.1");
         Assert.Matches(@"BannerView \S+ hidden\n(sound: .*\n)*$", Printed);
+        Do("call Script clickPause", "call Script clickPause");
         Do("call Script finish", "wait 0.02");
         Do("call Script finish", "wait 0.02");
         Assert.Equal(2, Count(Printed, "InterstitialAd .* shown"));
@@ -34,6 +35,14 @@ public class AdsTests : GameTest
         Assert.Equal(("Main 0", 1f), (Scene, Time.timeScale));
         Do("wait 0.1");
         Assert.Equal("Store", Scene);
+
+        // The service reloads the banner on a later screen: the race's hidden state must not hide it.
+        Load("Menu");
+        Do("wait 0.05");
+        int shownAt = Printed.Length;
+        Global.bannerView.LoadAd(new AdRequest.Builder().Build());
+        Do("wait 0.05");
+        Assert.DoesNotContain("hidden", Printed.Substring(shownAt));
     }
 
     [Fact]
