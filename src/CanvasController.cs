@@ -50,7 +50,7 @@ public class CanvasController : MonoBehaviour
         isGo = false;
         mEluTime = 0;
 		txtCoins.text = PlayerPrefs.GetInt(Global.KEY_COINS) + " COINS";
-        setTeraint();
+        setTerrain();
         updateLap(0);
         mTime = 0;
         // PlayerPrefs stores 0 for on and 1 for off. A missing key reads as 0, so sound and music
@@ -100,7 +100,7 @@ public class CanvasController : MonoBehaviour
             txtLap.text = lap + "/" + Global.sLapTotal + " LAP";
     }
 
-    void setTeraint()
+    void setTerrain()
     {
         mTerrain = GameObject.Find("Terrain").GetComponent<Terrain>();
         // The label and the applied level both index QualitySettings.names by the saved value, so
@@ -307,7 +307,7 @@ public class CanvasController : MonoBehaviour
                 if (qua >= qualityMax)
                     qua = 0;
                 PlayerPrefs.SetInt(Global.KEY_QUALITY, qua);
-                setTeraint();
+                setTerrain();
                 break;
 		case 5:
 			Ads.Instance.changeToPage("Menu");
@@ -360,7 +360,7 @@ public class CanvasController : MonoBehaviour
         for (int i = 0; i < mCars.Count; i++)
         {
             // mPlayerDetail 100 marks the player. Rivals use 0..6, which index mFlags and
-            // Global.PlayerNamese, and mFlags[7] is the player's flag.
+            // Global.PlayerNames, and mFlags[7] is the player's flag.
             if (mCars[i].mPlayerDetail == 100)
             {
                 fPos = i + 1;
@@ -374,7 +374,7 @@ public class CanvasController : MonoBehaviour
             else
             {
                 pnRank.GetChild(i + 1).GetChild(1).GetComponent<Image>().sprite = mFlags[mCars[i].mPlayerDetail];
-                pnRank.GetChild(i + 1).GetChild(2).GetComponent<Text>().text = Global.PlayerNamese[mCars[i].mPlayerDetail];
+                pnRank.GetChild(i + 1).GetChild(2).GetComponent<Text>().text = Global.PlayerNames[mCars[i].mPlayerDetail];
             }
 			float cTime = mCars[i].mTime;
 			// A car with no recorded time gets a made-up time 1.99 s after the car ahead. The

@@ -28,7 +28,7 @@ public class Global
     public static InterstitialAd interstitial;
     public static bool isFullLoaded = false;
 
-    public static string[] PlayerNamese = new string[] { "John Ceny", "Sakura", "Don Nguyen", "Yao Si", "Nedvěd", "Young Hee", "Özil" };
+    public static string[] PlayerNames = new string[] { "John Ceny", "Sakura", "Don Nguyen", "Yao Si", "Nedvěd", "Young Hee", "Özil" };
 
     public static string[] StateMap = new string[] { "CLASSIC", "ELIMINATION" };
    

@@ -43,7 +43,7 @@ public class Menu : MonoBehaviour {
 		// The template is only used for cloning and is removed afterwards.
 		Destroy (mPre);
 
-		Invoke ("UpdateScollView", 0.5f);
+		Invoke ("UpdateScrollView", 0.5f);
 		int maxStar = 0;
 		int starMax = 0;
 		// The maximum counts 5 stars for each of 99 maps (495 in total), regardless of sMaxLevel.
@@ -56,7 +56,7 @@ public class Menu : MonoBehaviour {
 
 	}
 
-	private void UpdateScollView(){
+	private void UpdateScrollView(){
 	Vector3 newMax = mContent.transform.position;
 	// This scrolls to the last unlocked map. It needs KEY_LEVEL to be at least 1, which first-run
 	// setup ensures.

@@ -226,7 +226,7 @@ public class RaceTests : GameTest
         Enter(0);
         Assert.True(Global.sIsFinish);
         Assert.Equal(("1", "YOU", "100", "1100"), (Text("txtPlace"), Text("Name1"), Text("txtReward"), Text("txtTotal")));
-        Assert.Contains(Text("Name2"), Global.PlayerNamese);
+        Assert.Contains(Text("Name2"), Global.PlayerNames);
         Assert.Equal(ValriroUtil.secondToText(Canvas.mTime), Text("Time1"));
         Assert.Equal((5, 2, 1100), (Pref(Global.KEY_STAR + 1), Pref(Global.KEY_LEVEL), Pref(Global.KEY_COINS)));
         Assert.Equal(Canvas.mTime, PlayerPrefs.GetFloat(Global.KEY_BEST_TIME + 1));
