@@ -9,16 +9,16 @@ using GoogleMobileAds.Api;
 public class Ads : MonoBehaviour {
 	public static Ads Instance { get; private set; }
 	private bool isHide;
-    private GameObject ads;
+    private GameObject adsOff;
     private string adUnitId1 = "ca-app-pub-0000000000000000/0000000001";
     private string adUnitId2 = "ca-app-pub-0000000000000000/0000000002";
     private string android_ads1 = "ca-app-pub-0000000000000000/0000000003";
     private string android_ads2 = "ca-app-pub-0000000000000000/0000000004";
     void Awake (){
 		Instance = this;
-        ads = GameObject.Find("AdsOff");
-        if(ads != null){
-            ads.GetComponent<Button>().onClick.AddListener(() =>
+        adsOff = GameObject.Find("AdsOff");
+        if(adsOff != null){
+            adsOff.GetComponent<Button>().onClick.AddListener(() =>
             {
                 clickAds();
             });
@@ -71,15 +71,15 @@ public class Ads : MonoBehaviour {
         SceneManager.LoadScene(name);
 	}
     public void showAdsOff(){
-        if (ads != null)
+        if (adsOff != null)
         {
-            ads.SetActive(true);
+            adsOff.SetActive(true);
         }
     }
     public void hideAdsOff(){
-        if (ads != null)
+        if (adsOff != null)
         {
-            ads.SetActive(false);
+            adsOff.SetActive(false);
         }
     }
 	

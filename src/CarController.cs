@@ -14,7 +14,7 @@ public class CarController : MonoBehaviour
     public GameObject mBoostUI;
 
     float maxSpeed;
-    float speed;
+    float torque;
     int level;
 
     RCC_CarControllerV3 carController;
@@ -34,7 +34,7 @@ public class CarController : MonoBehaviour
         isUplevel = false;
         updateBoost(50);
         level = 0;
-        speed = carController.engineTorque;
+        torque = carController.engineTorque;
         maxSpeed = carController.maxspeed;
     }
 
@@ -121,7 +121,7 @@ public class CarController : MonoBehaviour
                 if (level > 2)
                     level = 2;
                 isUplevel = true;
-                carController.engineTorque = speed + speed * level;
+                carController.engineTorque = torque + torque * level;
                 carController.maxspeed = maxSpeed + maxSpeed * 0.25f * level;
                 carSprite.updateLight(level);
             }
@@ -129,7 +129,7 @@ public class CarController : MonoBehaviour
         else
         {
             level = 0;
-            carController.engineTorque = speed + speed * level;
+            carController.engineTorque = torque + torque * level;
             carController.maxspeed = maxSpeed + maxSpeed * 0.25f * level;
             carSprite.updateLight(level);
         }

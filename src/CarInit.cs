@@ -26,10 +26,10 @@ public class CarInit : MonoBehaviour
         mPos = GameObject.Find("Poses").transform;
         // The player starts at a random grid slot out of 8. The remaining slots fill in order
         // until ValriroUtil.maxCar() cars exist.
-        int wp = Random.Range(0, 8);
-        int wpPlayer = 1;
+        int playerSlot = Random.Range(0, 8);
+        int carCount = 1;
 
-        Transform ts = mPos.GetChild(wp);
+        Transform ts = mPos.GetChild(playerSlot);
         GameObject temp = Instantiate(ValriroUtil.getPrefab("Vehicles/" + PlayerPrefs.GetInt(Global.KEY_CAR)), ts.position, ts.rotation) as GameObject;
         GetComponent<CarPosController>().fCars.Add(temp.GetComponent<CarPosSprite>());
         temp.GetComponent<CarPosSprite>().mPlayerDetail = 100;
@@ -38,16 +38,16 @@ public class CarInit : MonoBehaviour
 
         for (int i = 0; i < 8; i++)
         {
-            if (wp != i)
+            if (playerSlot != i)
             {
-                wpPlayer++;
-                if (wpPlayer > ValriroUtil.maxCar())
+                carCount++;
+                if (carCount > ValriroUtil.maxCar())
                     break;
                 temp = Instantiate(ValriroUtil.getPrefab("AICar/" + carAIType), mPos.GetChild(i).position, mPos.GetChild(i).rotation) as GameObject;
                 temp.name = "AIPlayer";
                 temp.GetComponent<CarPosSprite>().mPlayerDetail = i;
                 // Rival ids skip the player's slot, so they run 0..6 without gaps.
-                if (i > wp)
+                if (i > playerSlot)
                     temp.GetComponent<CarPosSprite>().mPlayerDetail = i - 1;
                 temp.GetComponent<SAICSmartAICar>().maximumSpeed = maxAISpeed + Random.Range(-maxAISpeed * rangeCarSpeed, maxAISpeed * rangeCarSpeed);
                 GetComponent<CarPosController>().fCars.Add(temp.GetComponent<CarPosSprite>());

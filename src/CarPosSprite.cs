@@ -6,7 +6,7 @@ public class CarPosSprite : MonoBehaviour {
 
 	public TextMesh txtPos;
 	private Text txtPosPlayer;
-	private Vector3 curWayPointGO;
+	private Vector3 curWayPointPos;
 	private int curLap;
 	private int curWaypoint;
 	private float curDistance;
@@ -25,7 +25,7 @@ public class CarPosSprite : MonoBehaviour {
 	void Start(){
 		// The start reference is the last waypoint, so the first crossing of waypoint 0 differs
 		// from it and counts.
-		curWayPointGO = GameObject.Find ("Waypoints Container").transform.GetChild (GameObject.Find ("Waypoints Container").transform.childCount - 1).position;
+		curWayPointPos = GameObject.Find ("Waypoints Container").transform.GetChild (GameObject.Find ("Waypoints Container").transform.childCount - 1).position;
 		mTime = 0;
 		curLap = 0;
 		curWaypoint = 0;
@@ -52,7 +52,7 @@ public class CarPosSprite : MonoBehaviour {
 	}
 
 	void Update(){
-		curDistance = Vector3.Distance (transform.position, curWayPointGO);
+		curDistance = Vector3.Distance (transform.position, curWayPointPos);
 		curPoint = LapScore * curLap + curWaypoint*WaypointScore + curDistance;
 	}
 
@@ -67,7 +67,7 @@ public class CarPosSprite : MonoBehaviour {
 		if (col.transform.tag.Equals ("Waypoint")) {
 			// Laps count only when reaching waypoint 0 from a different waypoint. The first
 			// crossing always counts and AI cars always count. The player also needs isPass50.
-			if (col.GetComponent<WaypointSprite> ().pos == 0 && !curWayPointGO.Equals(col.transform.position)) {
+			if (col.GetComponent<WaypointSprite> ().pos == 0 && !curWayPointPos.Equals(col.transform.position)) {
 				if (curLap <= 0 || txtPos != null || isPass50 (col.transform.parent)) {
 					curLap ++;
 					// With sLapTotal 3, crossing 1 starts lap 1 and crossing 4 finishes.
@@ -83,7 +83,7 @@ public class CarPosSprite : MonoBehaviour {
 				}
 			}
 			curWaypoint = col.GetComponent<WaypointSprite> ().pos;
-			curWayPointGO = col.transform.position;
+			curWayPointPos = col.transform.position;
 		}
 	}
 

@@ -45,14 +45,14 @@ public class Menu : MonoBehaviour {
 
 		Invoke ("UpdateScrollView", 0.5f);
 		int maxStar = 0;
-		int starMax = 0;
+		int totalStar = 0;
 		// The maximum counts 5 stars for each of 99 maps (495 in total), regardless of sMaxLevel.
 		for (int i=1;i<=99;i++)
 		{
 			maxStar += 5;
-			starMax += PlayerPrefs.GetInt(Global.KEY_STAR+i);
+			totalStar += PlayerPrefs.GetInt(Global.KEY_STAR+i);
 		}
-		txtStar.text = starMax + "/" + maxStar;
+		txtStar.text = totalStar + "/" + maxStar;
 
 	}
 

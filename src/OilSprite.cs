@@ -28,10 +28,10 @@ public class OilSprite : MonoBehaviour
             // Hidden for 5 seconds, after which backNormal shows it again.
             gameObject.SetActive(false);
             Invoke("backNormal", 5f);
-           Vector3 pos3 = gameObject.transform.position;
+           Vector3 pos = gameObject.transform.position;
             // Sparkles spawn 2 units above the pickup.
-            pos3.y += 2;
-            Instantiate(ValriroUtil.getPrefab("Particles/OilSparkles"), pos3, Quaternion.identity);
+            pos.y += 2;
+            Instantiate(ValriroUtil.getPrefab("Particles/OilSparkles"), pos, Quaternion.identity);
          
         }
     }

@@ -12,9 +12,9 @@ public class WaypointsController : MonoBehaviour
         {
             transform.GetChild(i).GetComponent<WaypointSprite>().pos = i;
         }
-        Vector3 vl = transform.GetChild(0).position;
-        vl.y += 7;
-        GameObject.Find("txtAlert").transform.position = vl;
+        Vector3 alertPos = transform.GetChild(0).position;
+        alertPos.y += 7;
+        GameObject.Find("txtAlert").transform.position = alertPos;
         GameObject.Find("txtAlert").transform.eulerAngles = transform.GetChild(0).eulerAngles;
     }
 
