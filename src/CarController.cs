@@ -50,7 +50,7 @@ public class CarController : MonoBehaviour
             gasButton.pressing = true;
         }
         if (level > 0)
-            updateBoost(-Time.deltaTime * level * 10 * 1);
+            updateBoost(-Time.deltaTime * level * 10);
 
         if (nos.pressing || Input.GetKey(KeyCode.W) || Input.GetKey(KeyCode.UpArrow))
         {

@@ -30,7 +30,7 @@ public class CarInit : MonoBehaviour
         int carCount = 1;
 
         Transform ts = mPos.GetChild(playerSlot);
-        GameObject temp = Instantiate(ValriroUtil.getPrefab("Vehicles/" + PlayerPrefs.GetInt(Global.KEY_CAR)), ts.position, ts.rotation) as GameObject;
+        GameObject temp = Instantiate(ValriroUtil.getPrefab("Vehicles/" + PlayerPrefs.GetInt(Global.KEY_CAR)), ts.position, ts.rotation);
         GetComponent<CarPosController>().fCars.Add(temp.GetComponent<CarPosSprite>());
         temp.GetComponent<CarPosSprite>().mPlayerDetail = 100;
         temp.GetComponent<RCC_CarControllerV3>().maxspeed = maxCarSpeed;
@@ -43,7 +43,7 @@ public class CarInit : MonoBehaviour
                 carCount++;
                 if (carCount > ValriroUtil.maxCar())
                     break;
-                temp = Instantiate(ValriroUtil.getPrefab("AICar/" + carAIType), mPos.GetChild(i).position, mPos.GetChild(i).rotation) as GameObject;
+                temp = Instantiate(ValriroUtil.getPrefab("AICar/" + carAIType), mPos.GetChild(i).position, mPos.GetChild(i).rotation);
                 temp.name = "AIPlayer";
                 temp.GetComponent<CarPosSprite>().mPlayerDetail = i;
                 // Rival ids skip the player's slot, so they run 0..6 without gaps.

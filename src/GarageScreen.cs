@@ -61,7 +61,7 @@ public class GarageScreen : MonoBehaviour {
 		if (GameObject.Find ("Main Camera").transform.childCount > 0)
 			Destroy (GameObject.Find ("Main Camera").transform.GetChild (0).gameObject);
 		
-		mCar = Instantiate (ValriroUtil.getPrefab ("Vehicles/" + car), new Vector3 (0, -0.5f, 13.4f), Quaternion.identity) as GameObject;
+		mCar = Instantiate (ValriroUtil.getPrefab ("Vehicles/" + car), new Vector3 (0, -0.5f, 13.4f), Quaternion.identity);
 		mCar.transform.parent = GameObject.Find ("Main Camera").transform;
 		// Driving, camera and race-position components are stripped so the preview stays a static
 		// model.

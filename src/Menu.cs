@@ -15,7 +15,7 @@ public class Menu : MonoBehaviour {
 		// There is one panel per level. Sprites repeat every 9 maps, so mMaps needs at least 9
 		// entries.
 		for (int i = 0; i < Global.sMaxLevel; i++) {
-			GameObject fPanelMap = Instantiate (mPre, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject fPanelMap = Instantiate (mPre, Vector3.zero, Quaternion.identity);
 			fPanelMap.transform.SetParent (mContent.transform);
 			// The panel name holds the zero-based index, which the click listener parses back.
 			fPanelMap.name = i + string.Empty;

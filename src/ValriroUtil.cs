@@ -6,8 +6,7 @@ public class ValriroUtil {
 	public static  int Listchild(GameObject go, string name)
 	{
 		// Counts only direct children that are active themselves and whose name matches exactly.
-		var list = go.transform.Cast<Transform>().Select(x => x.gameObject).Where(x => x.activeSelf && x.name.Equals(name)).ToList();
-		return list.Count();
+		return go.transform.Cast<Transform>().Select(x => x.gameObject).Where(x => x.activeSelf && x.name.Equals(name)).Count();
 	}
     public static GameObject getPrefab(string path)
     {
