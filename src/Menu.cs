@@ -46,8 +46,8 @@ public class Menu : MonoBehaviour {
 		Invoke ("UpdateScrollView", 0.5f);
 		int maxStar = 0;
 		int totalStar = 0;
-		// The maximum counts 5 stars for each of 99 maps (495 in total), regardless of sMaxLevel.
-		for (int i=1;i<=99;i++)
+		// The maximum counts 5 stars for each of the sMaxLevel maps (495 in total).
+		for (int i=1;i<=Global.sMaxLevel;i++)
 		{
 			maxStar += 5;
 			totalStar += PlayerPrefs.GetInt(Global.KEY_STAR+i);

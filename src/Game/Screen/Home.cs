@@ -29,8 +29,8 @@ public class Home : MonoBehaviour {
 		Social.localUser.Authenticate((bool success) => {
 			if (success) {
 				int totalStar = 0;
-				// The leaderboard score is the star total over maps 1..99.
-				for (int i = 1; i <= 99; i++) {
+				// The leaderboard score is the star total over maps 1..sMaxLevel.
+				for (int i = 1; i <= Global.sMaxLevel; i++) {
 					totalStar += PlayerPrefs.GetInt (Global.KEY_STAR + i);
 				}
 
@@ -46,7 +46,7 @@ public class Home : MonoBehaviour {
 	void ProcessAuthentication (bool success) {
 		if (success) {
 			int totalStar = 0;
-			for (int i=1;i<=99;i++)
+			for (int i=1;i<=Global.sMaxLevel;i++)
 			{
 				totalStar += PlayerPrefs.GetInt(Global.KEY_STAR+i);
 			}
